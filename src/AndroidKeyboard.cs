@@ -82,15 +82,19 @@ namespace Native
                 if (!IsVisible())
                 {
                     openKeyboardCounter++;
-                    // Reopens only after more than 7 hidden checks, about 0.8 seconds. The counter
-                    // is not reset when the keyboard shows, so hidden checks add up across visible
-                    // periods.
+                    // Reopens only after more than 7 hidden checks, about 0.8 seconds. A visible
+                    // check resets the counter.
                     if (openKeyboardCounter > 7)
                     {
                         ToggleNativeKeyboard();
-                        // Leaves the counter at 1, so the next reopen needs 7 more hidden checks.
+                        // Leaves the counter at 1, so while the keyboard stays hidden the next
+                        // reopen needs 7 more hidden checks.
                         openKeyboardCounter -= 7;
                     }
+                }
+                else
+                {
+                    openKeyboardCounter = 0;
                 }
             }
         }
@@ -106,9 +110,10 @@ namespace Native
         public bool IsVisible()
         {
             currentFocus.Call("getWindowVisibleDisplayFrame", visibleRect);
+            // Reads the height anew, as it changes when the device turns.
+            screenHeight = Screen.height;
             // Keyboard counts as visible whenever the visible frame's bottom edge differs from the
-            // screen height read at construction, e.g. bottom 1100 on a 1920-high screen means
-            // visible.
+            // screen height, e.g. bottom 1100 on a 1920-high screen means visible.
             isVisibleCached = visibleRect.Get<int>("bottom") != screenHeight;
             return isVisibleCached;
         }

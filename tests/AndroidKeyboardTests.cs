@@ -12,6 +12,7 @@ namespace Tests
         public AndroidKeyboardTests()
         {
             Phone.KeyboardShown = false;
+            Screen.height = 1920;
         }
 
         [Fact]
@@ -42,6 +43,8 @@ namespace Tests
             Assert.True(keyboard.IsVisibleCached());
             Assert.False(keyboard.IsVisible());
             Assert.False(keyboard.IsVisibleCached());
+            Screen.height = 1080;
+            Assert.False(keyboard.IsVisible());
         }
 
         [Fact]
@@ -58,11 +61,11 @@ namespace Tests
         }
 
         [Fact]
-        public void KeepOpenReopensOnThe8thHiddenCheckThenAfter7More()
+        public void KeepOpenReopensOnThe8thHiddenCheckAfterAVisibleOne()
         {
             var keyboard = new AndroidKeyboard();
             Assert.Equal(8, HiddenChecksUntilReopened(keyboard));
-            Assert.Equal(7, HiddenChecksUntilReopened(keyboard));
+            Assert.Equal(8, HiddenChecksUntilReopened(keyboard));
         }
 
         [Fact]
